@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Enemy : MonoBehaviour
+{
+    
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
