@@ -20,11 +20,11 @@ public class InterfaceResolutionController : MonoBehaviour
             verticalLTEXT = true;
             if (ss <= controllRatio)
             {
-                screenSizeResize = screenPosResize = GUIR.ForOrientation.Verical;
+                screenSizeResize = screenPosResize = GUIR.ForOrientation.y;
             }
             else
             {
-                screenSizeResize = screenPosResize = GUIR.ForOrientation.Both;
+                screenSizeResize = screenPosResize = GUIR.ForOrientation.xy;
             }
         }
         else
@@ -32,12 +32,12 @@ public class InterfaceResolutionController : MonoBehaviour
             ss = (float)Screen.width / (float)Screen.height;
             if (ss >= controllRatio)
             {
-                screenSizeResize = screenPosResize = GUIR.ForOrientation.Verical;
+                screenSizeResize = screenPosResize = GUIR.ForOrientation.y;
                 verticalLTEXT = true;
             }
             else
             {
-                screenSizeResize = screenPosResize = GUIR.ForOrientation.Horizontal;
+                screenSizeResize = screenPosResize = GUIR.ForOrientation.x;
                 verticalLTEXT = false;
             }
         }
