@@ -230,11 +230,12 @@ namespace UnityEngine
             touching = now;
         }
 
-        // the text the screen shows: the labels drawn in the last frame and the text meshes, each once
+        // the text the screen shows: the labels drawn in the last frame and the text meshes, a shadow drawn just before its text left out
         public static List<string> ScreenText()
         {
             IEnumerable<string> meshes = objects.Where(go => go.activeSelf && go.GetComponent<TextMesh>() != null).Select(go => go.GetComponent<TextMesh>().text);
-            return GUI.drawn.Where(d => d.text != null).Select(d => d.text).Concat(meshes).Distinct().ToList();
+            List<string> texts = GUI.drawn.Where(d => d.text != null).Select(d => d.text).Concat(meshes).ToList();
+            return texts.Where((t, i) => i == 0 || t != texts[i - 1]).ToList();
         }
     }
 }
