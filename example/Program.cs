@@ -114,5 +114,5 @@ public static class Program
         return null;
     }
 
-    public static T Find<T>() => Host.objects.Select(go => go.GetComponent<T>()).FirstOrDefault(t => t != null);
+    public static T Find<T>() => Host.objects.Where(go => go.activeSelf).Select(go => go.GetComponent<T>()).FirstOrDefault(t => t != null);
 }

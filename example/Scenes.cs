@@ -260,7 +260,7 @@ public static class Scenes
 
     static Button Picture(Button b)
     {
-        b.images = new[] { new Image { sizeButton = true, parentPos = true, Normal = White, InCursor = White, Active = White, color = White, perPixelSize = 1 } };
+        b.images = new[] { new Image { name = "picture", sizeButton = true, parentPos = true, Normal = White, InCursor = White, Active = White, color = White, perPixelSize = 1 } };
         return b;
     }
 }
