@@ -234,8 +234,14 @@ namespace UnityEngine
         public static List<string> ScreenText()
         {
             IEnumerable<string> meshes = objects.Where(go => go.activeSelf && go.GetComponent<TextMesh>() != null).Select(go => go.GetComponent<TextMesh>().text);
-            List<string> texts = GUI.drawn.Where(d => d.text != null).Select(d => d.text).Concat(meshes).ToList();
-            return texts.Where((t, i) => i == 0 || t != texts[i - 1]).ToList();
+            var shown = new List<string>();
+            bool shadow = false;
+            foreach (string text in GUI.drawn.Where(d => d.text != null).Select(d => d.text).Concat(meshes))
+            {
+                shadow = !shadow && shown.Count > 0 && shown[shown.Count - 1] == text;
+                if (!shadow) shown.Add(text);
+            }
+            return shown;
         }
     }
 }
