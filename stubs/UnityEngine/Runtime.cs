@@ -12,7 +12,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum RuntimePlatform { WindowsPlayer, WindowsEditor, Android }
     public enum TextAnchor { UpperLeft, MiddleCenter }
-    public enum TextClipping { Overflow, Clip }
+    public enum TextClipping { Overflow }
 
     public static class Time
     {
@@ -169,7 +169,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in live)
                 foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
-                    if (go.activeSelf && m.enabled)
+                    if (go.activeSelf && m.enabled && m.started)
                         Send(m, message);
         }
 

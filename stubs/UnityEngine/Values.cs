@@ -55,8 +55,6 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-        public Vector2 position => new Vector2(x, y);
-        public Vector2 size => new Vector2(width, height);
     }
 
     public static class Random
