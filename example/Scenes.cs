@@ -225,6 +225,7 @@ public static class Scenes
     {
         GameObject go = new GameObject("Interface");
         InterfaceManager im = go.AddComponent<InterfaceManager>();
+        im.autoDevice = true;
         Button fade = B("fade", 0, 0, 0, 0);
         fade.images = new[] { new Image { texture = new Texture2D(1, 1), size = new Vector2(1080, 1920), perPixelSize = 1 } };
         ButtonLayer shown = Layer("fade", fade);

@@ -46,10 +46,14 @@ public class GameTests : PlayTest
     }
 
     [Fact]
-    public void OnAndroidATouchShootsAndATouchDragMovesTheBird()
+    public void OnAndroidATouchPressesTheMenuButtonsShootsAndATouchDragMovesTheBird()
     {
-        Play();
         Application.platform = RuntimePlatform.Android;
+        Touch(540, 740);
+        Assert.Contains("Damage", Labels);
+        Reload(0);
+        Touch(540, 940);
+        Program.Wait(0.5f);
         Input.touches.Add(new Touch { position = new Vector2(540, 960), phase = TouchPhase.Began });
         Program.Wait(1f / 60);
         Assert.Single(Live("Bullet(Clone)"));

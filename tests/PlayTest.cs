@@ -44,6 +44,17 @@ public abstract class PlayTest
         return Find<GameManager>();
     }
 
+    // a finger down and up at x, y from the screen's bottom left
+    protected static void Touch(float x, float y)
+    {
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+        {
+            Input.touches.Add(new Touch { position = new Vector2(x, y), phase = phase });
+            Program.Wait(1f / 60);
+            Input.touches.Clear();
+        }
+    }
+
     // a prefab of the scene copied as the code copies it
     protected static GameObject Spawn(string prefab, float x, float y) =>
         Object.Instantiate(Host.objects.First(go => !go.activeSelf && go.name == prefab).transform, new Vector3(x, y, 1), Quaternion.identity).gameObject;

@@ -57,7 +57,7 @@ public class UITests : PlayTest
         Assert.True(IM.IsButtonDownStatic("home", "title"));
         Mouse(540, 1900);
 
-        IM.deviceSetup = InterfaceManager.DeviceSetup.allForTouch;
+        Application.platform = RuntimePlatform.Android;
         seen.Clear();
         foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
         {
