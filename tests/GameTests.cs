@@ -105,6 +105,13 @@ public class GameTests : PlayTest
         Assert.True(stone);
         Assert.Equal((2, score), (stone.hp, Gen.currScore));
         Assert.Empty(Live("Bullet(Clone)"));
+
+        Bird.bullets[0].damage = 2;
+        stone.hp = 3;
+        Program.Key(KeyCode.Space);
+        Program.Wait(0.4f);
+        Assert.Equal(1, stone.hp);
+        Assert.Empty(Live("Bullet(Clone)"));
     }
 
     [Fact]
@@ -140,6 +147,19 @@ public class GameTests : PlayTest
         Assert.False(Bird.death);
         Program.Wait(3);
         Assert.Empty(Live("Spikes(Clone)").Concat(Live("Stone(Clone)")));
+
+        Bird.bullets[0].damage = 2;
+        Bullet2 shield = Spawn("BossBullet", 0, 2).GetComponent<Bullet2>();
+        shield.StartLife(Vector2.zero, Vector2.zero, 3);
+        Program.Key(KeyCode.Space);
+        Program.Wait(0.4f);
+        Assert.Equal((1, 5), (shield.hp, boss.hp));
+        UnityEngine.Object.Destroy(shield.gameObject);
+        boss.hp = 3;
+        Program.Key(KeyCode.Space);
+        Program.Wait(0.4f);
+        Assert.Equal(1, boss.hp);
+        Assert.Empty(Live("Bullet(Clone)"));
 
         boss.hp = 1;
         Program.Key(KeyCode.Space);

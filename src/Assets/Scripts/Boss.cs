@@ -196,9 +196,9 @@ public class Boss : MonoBehaviour
             }
             else
             {
+                coll.GetComponent<Bullet1>().Damaged(hp, transform);
                 hp -= coll.GetComponent<Bullet1>().hp;
                 AudioSource.PlayClipAtPoint(blockSound, Vector3.zero, volumeBlock);
-                coll.GetComponent<Bullet1>().Damaged(hp, transform);
             }
         }
     }

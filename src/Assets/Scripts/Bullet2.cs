@@ -61,9 +61,9 @@ public class Bullet2 : MonoBehaviour
             }
             else
             {
+                coll.GetComponent<Bullet1>().Damaged(hp, transform);
                 hp -= coll.GetComponent<Bullet1>().hp;
                 AudioSource.PlayClipAtPoint(blockSound, Vector3.zero, volumeBlock);
-                coll.GetComponent<Bullet1>().Damaged(hp, transform);
             }
             if (explosionPrefab != null)
             {

@@ -42,10 +42,10 @@ public class Trap : MonoBehaviour
             }
             else
             {
+                coll.GetComponent<Bullet1>().Damaged(hp, transform);
                 hp -= coll.GetComponent<Bullet1>().hp;
 
                 AudioSource.PlayClipAtPoint(soundBlocked, Vector3.zero, randVolume);
-                coll.GetComponent<Bullet1>().Damaged(hp, transform);
             }
         }
         else if(coll.tag == "egghome")
