@@ -59,16 +59,19 @@ public class UITests : PlayTest
 
         Application.platform = RuntimePlatform.Android;
         seen.Clear();
-        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+        foreach (TouchPhase? phase in new TouchPhase?[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended, null })
         {
-            Input.touches.Add(new Touch { position = new Vector2(540, 500), phase = phase });
+            if (phase != null)
+                Input.touches.AddRange(new[] { new Touch { position = new Vector2(540, 500), phase = phase.Value },
+                    new Touch { position = new Vector2(540, 20), phase = TouchPhase.Stationary } });
             Program.Wait(1f / 60);
             Input.touches.Clear();
             seen.Add(Events("home", "title"));
         }
-        Assert.Equal(new[] { true, true, false }, seen.Select(e => e[4]));
-        Assert.Equal(new[] { true, false, false }, seen.Select(e => e[0]));
-        Assert.Equal(new[] { false, false, true }, seen.Select(e => e[1]));
+        Assert.Equal(new[] { true, true, false, false }, seen.Select(e => e[4]));
+        Assert.Equal(new[] { true, false, false, false }, seen.Select(e => e[0]));
+        Assert.Equal(new[] { false, false, true, false }, seen.Select(e => e[1]));
+        Assert.Equal(new[] { false, false, false, true }, seen.Select(e => e[3]));
     }
 
     [Fact]
@@ -103,15 +106,17 @@ public class UITests : PlayTest
         Texture bird = Find<Menu>().birds[0].birdImage;
         Assert.Equal(new[] { (450f, 760f), (440f, 750f) }, GUI.drawn.Where(d => d.texture == bird).Select(d => (d.rect.x, d.rect.y)));
 
-        IM.interfaceLayer.textFieldLayers = new[] { new InterfaceManager.Layer.TextFieldLayer { showAlways = true, textFields = new[] {
-            new TextField { show = true, content = "", maxSymv = 5, pos = new Vector2(100, 100), size = new Vector2(400, 100), style = new GUIStyle() } } } };
-        foreach ((float y, string typed) in new[] { (150f, "abc"), (1900f, "xyz"), (150f, "defg") })
+        TextField Field(float y) => new TextField { show = true, content = "", maxSymv = 5, pos = new Vector2(100, y), size = new Vector2(400, 100), style = new GUIStyle() };
+        IM.interfaceLayer.textFieldLayers = new[] { new InterfaceManager.Layer.TextFieldLayer { showAlways = true, textFields = new[] { Field(100) } },
+            new InterfaceManager.Layer.TextFieldLayer { textFields = new[] { Field(300) } } };
+        IM.interfaceLayer.currTFLayer = 1;
+        foreach ((float y, string typed) in new[] { (150f, "abc"), (1900f, "xyz"), (150f, "defg"), (350f, "hi") })
         {
             Input.mousePosition = new Vector3(300, Screen.height - y);
             Input.inputString = typed;
             Program.Wait(1f / 60);
         }
-        Assert.Equal("abcde", IM.interfaceLayer.textFieldLayers[0].textFields[0].content);
+        Assert.Equal(("abcde", "hi"), (IM.interfaceLayer.textFieldLayers[0].textFields[0].content, IM.interfaceLayer.textFieldLayers[1].textFields[0].content));
     }
 
     [Fact]

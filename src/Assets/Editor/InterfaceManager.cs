@@ -522,11 +522,12 @@ public class InterfaceManager : MonoBehaviour {
 														}
 														interfaceLayer.buttonLayers[i].buttons[j].active=false;
 													}
-													continue;
+													break;
 												}
 											}
 										}
 									}
+									if(g < Input.touchCount-1) continue;
 									for(int k = 0; k < interfaceLayer.buttonLayers[i].buttons[j].texts.Length && interfaceLayer.buttonLayers[i].buttons[j].texts.Length>0; k++)
 									{
 										interfaceLayer.buttonLayers[i].buttons[j].texts[k].color = interfaceLayer.buttonLayers[i].buttons[j].texts[k].Normal;
@@ -548,7 +549,7 @@ public class InterfaceManager : MonoBehaviour {
 								{
 									interfaceLayer.buttonLayers[i].buttons[j].images[k].color = interfaceLayer.buttonLayers[i].buttons[j].images[k].Normal;
 								}
-								interfaceLayer.buttonLayers[i].buttons[j].active=false;
+								interfaceLayer.buttonLayers[i].buttons[j].active=interfaceLayer.buttonLayers[i].buttons[j].inCursor=false;
 							}
 						}
 						else if(deviceSetup==DeviceSetup.allForMouse)
@@ -718,7 +719,7 @@ public class InterfaceManager : MonoBehaviour {
 
 		for(int i = 0; i < interfaceLayer.textFieldLayers.Length; i++)
 		{
-			if(interfaceLayer.currButtonLayer==i || interfaceLayer.textFieldLayers[i].showAlways)
+			if(interfaceLayer.currTFLayer==i || interfaceLayer.textFieldLayers[i].showAlways)
 			{
 				for(int j = 0; j < interfaceLayer.textFieldLayers[i].textFields.Length; j++)
 				{
