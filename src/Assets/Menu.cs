@@ -138,14 +138,12 @@ public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdList
         }
 
         if (im.IsButtonDown("home", "addmoney")) {
-            int m = 0;
-            m = PlayerPrefs.GetInt("info2") + 100;
+            int m = PlayerPrefs.GetInt("info2") + 100;
             PlayerPrefs.SetInt("info2", m);
             coins = m;
         }
         if (im.IsButtonDown("home", "addfires")) {
-            int m = 0;
-            m = PlayerPrefs.GetInt("info21") + 5;
+            int m = PlayerPrefs.GetInt("info21") + 5;
             PlayerPrefs.SetInt("info21", m);
             fires = m;
         }
@@ -333,8 +331,7 @@ public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdList
 
     public void BuyBird() {
         if (!birds[currBird].donate) {
-            int c = 0;
-            c = PlayerPrefs.GetInt("info2");
+            int c = PlayerPrefs.GetInt("info2");
             if (c >= birds[currBird].price) {
                 AudioSource.PlayClipAtPoint(buysound, Vector3.zero, soundVolumeButtons);
                 c -= birds[currBird].price;
@@ -347,8 +344,7 @@ public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdList
             }
         }
         else {
-            int c = 0;
-            c = PlayerPrefs.GetInt("info21");
+            int c = PlayerPrefs.GetInt("info21");
             if (c >= birds[currBird].price) {
                 AudioSource.PlayClipAtPoint(buysound, Vector3.zero, soundVolumeButtons);
                 c -= birds[currBird].price;
@@ -401,8 +397,7 @@ public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdList
     }
 
     public void BuyWorld() {
-        int c = 0;
-        c = PlayerPrefs.GetInt("info2");
+        int c = PlayerPrefs.GetInt("info2");
         if (c >= worlds[currWorld].price) {
             AudioSource.PlayClipAtPoint(buysound, Vector3.zero, soundVolumeButtons);
             c -= worlds[currWorld].price;
@@ -425,8 +420,7 @@ public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdList
     }
     public void AddFires(int count) {
         fires += count;
-        int c = 0;
-        c = PlayerPrefs.GetInt("info21") + count;
+        int c = PlayerPrefs.GetInt("info21") + count;
         PlayerPrefs.SetInt("info21", c);
     }
 

@@ -219,8 +219,7 @@ public class GameManager : MonoBehaviour
 
     public void LoadPlayer()
     {
-        int id = 0;
-        id = PlayerPrefs.GetInt("info1");
+        int id = PlayerPrefs.GetInt("info1");
         for (int ix = 0; ix < playerVariants.Length; ix++)
         {
             if (ix == id)
@@ -245,8 +244,7 @@ public class GameManager : MonoBehaviour
 	{
 
 		fires += count;
-		int temp = 0;
-        temp = PlayerPrefs.GetInt("info21");
+		int temp = PlayerPrefs.GetInt("info21");
 		temp += count;
         PlayerPrefs.SetInt("info21", temp);
 	}

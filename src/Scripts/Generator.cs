@@ -67,8 +67,7 @@ public class Generator : MonoBehaviour
 	public void AddScore(int count)
 	{
 		currScore += count;
-		int temp = 0;
-        temp = PlayerPrefs.GetInt("infocurrscore");
+		int temp = PlayerPrefs.GetInt("infocurrscore");
 		temp += count;
         PlayerPrefs.SetInt("infocurrscore", temp);
         for (int ix = 0; ix < spawnworlds[currWorld].spawnObjs.Length; ix++)
@@ -124,9 +123,7 @@ public class Generator : MonoBehaviour
 
 	public void SetWorld()
 	{
-		int mworld = 0;
-		mworld = PlayerPrefs.GetInt("info3", 0);
-		currWorld = mworld;
+		currWorld = PlayerPrefs.GetInt("info3", 0);
 		for(int i = 0; i < worldVariants.Length; i++)
 		{
 			if(i != currWorld)

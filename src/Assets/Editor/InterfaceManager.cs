@@ -482,8 +482,7 @@ public class InterfaceManager : MonoBehaviour {
 							{
 								for (int g = 0; g < Input.touchCount; g++)
 								{
-									Vector2 pos;
-									pos = Input.GetTouch(g).position;
+									Vector2 pos = Input.GetTouch(g).position;
 									Vector2 curPosRatio = GUIR.Resize(interfaceLayer.buttonLayers[i].buttons[j].pos, interfaceLayer.buttonLayers[i].buttons[j].screenPosResize, new Vector2(Screen.width,Screen.height));
 									Vector2 curSizeRatio = GUIR.Resize(interfaceLayer.buttonLayers[i].buttons[j].size, interfaceLayer.buttonLayers[i].buttons[j].screenSizeResize);
 									if(pos.x > (interfaceLayer.buttonLayers[i].buttons[j].xRightFather ? Screen.width-curPosRatio.x-(interfaceLayer.buttonLayers[i].buttons[j].onCenter ? curSizeRatio.x/2 : curSizeRatio.x)*interfaceLayer.buttonLayers[i].buttons[j].perPixelSize : curPosRatio.x))
