@@ -3,7 +3,7 @@ using UnityEngine;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
 
-public class Menu : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideoAdListener {
+public class Menu : MonoBehaviour, IRewardedVideoAdListener {
     [System.Serializable]
     public struct BirdSkin {
         public string birdName;

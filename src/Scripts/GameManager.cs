@@ -1,5 +1,4 @@
 using AppodealAds.Unity.Api;
-using AppodealAds.Unity.Common;
 using UnityEngine;
 
 public class GameManager : MonoBehaviour

@@ -158,9 +158,3 @@ namespace UnityEngine
 
     public class ExecuteInEditMode : Attribute { }
 }
-
-namespace UnityEngine.UI
-{
-    // only here so that the namespace that InterfaceResolutionController names exists
-    public class Graphic : Behaviour { }
-}

@@ -439,7 +439,7 @@ public class InterfaceManager : MonoBehaviour {
 		return false;
 	}
 
-	public InterfaceManager.Layer interfaceLayer;
+	public Layer interfaceLayer;
 
 	[HideInInspector]
 	public bool autoDevice;

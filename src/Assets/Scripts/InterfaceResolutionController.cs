@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 [ExecuteInEditMode]
 public class InterfaceResolutionController : MonoBehaviour
@@ -16,7 +15,7 @@ public class InterfaceResolutionController : MonoBehaviour
     {
         if (verticalRatio)
         {
-            ss = (float)Screen.height / (float)Screen.width;
+            ss = (float)Screen.height / Screen.width;
             verticalLTEXT = true;
             if (ss <= controllRatio)
             {
@@ -29,7 +28,7 @@ public class InterfaceResolutionController : MonoBehaviour
         }
         else
         {
-            ss = (float)Screen.width / (float)Screen.height;
+            ss = (float)Screen.width / Screen.height;
             if (ss >= controllRatio)
             {
                 screenSizeResize = screenPosResize = GUIR.ForOrientation.y;
