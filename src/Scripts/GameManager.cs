@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
 		showAds = false;
 		timerAds = 0f;
 		Appodeal.disableLocationPermissionCheck();
-		Appodeal.initialize(AP_KEY, 128 | 3);
+		Appodeal.initialize(AP_KEY, Appodeal.REWARDED_VIDEO | 3);
 	}
 
 	public void ShowAdds()
@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
 		{
 			if(currAds >= 4)
 			{
-				Appodeal.show(128);
+				Appodeal.show(Appodeal.REWARDED_VIDEO);
 				currAds = 0;
 			}
 			else

@@ -34,7 +34,7 @@ public class IOF : MonoBehaviour
         string s = string.Empty;
         foreach (char ch in code)
         {
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < chs.Length; i++)
             {
                 if (ch == chs[i])
                 {
@@ -59,7 +59,7 @@ public class IOF : MonoBehaviour
         }
         for(int j = 0; j < infoCount; j++)
         {
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < chs.Length; i++)
             {
                 if (LoadFromString(code, j, sepSign) == strs[i])
                 {
