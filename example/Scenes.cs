@@ -6,7 +6,7 @@ using Text = InterfaceManager.Layer.ButtonLayer.Button.Text;
 using Image = InterfaceManager.Layer.ButtonLayer.Button.Image;
 using SpawnWorld = Generator.SpawnWorld;
 using Stage = Generator.SpawnWorld.SpawnObj;
-using Group = Generator.SpawnWorld.SpawnObj.Spawnend;
+using Group = Generator.SpawnWorld.SpawnObj.Spawned;
 
 // The two scenes the game loads by index, built as their Unity scenes would hold them. Art is blank, sounds are empty.
 public static class Scenes

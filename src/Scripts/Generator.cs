@@ -27,10 +27,10 @@ public class Generator : MonoBehaviour
 			public Vector2Int scoreLine;
 			public float bossChance;
 			public bool isBoss;
-			public Spawnend[] spawnedPrefabs;
+			public Spawned[] spawnedPrefabs;
 
 			[System.Serializable]
-			public struct Spawnend
+			public struct Spawned
 			{
 				public string nameGroup;
 				public Transform[] prefabs;

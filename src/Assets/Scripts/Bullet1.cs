@@ -7,18 +7,18 @@ public class Bullet1 : MonoBehaviour
     [HideInInspector] public int hp;
     public Transform explosionPrefab;
     public Vector3 addExplosionPos;
-    Vector2 s = Vector2.zero;
+    Vector2 velocity = Vector2.zero;
     public void StartLife(Vector2 speed, Vector2 speedRotRand, int startHP)
     {
         rg = GetComponent<Rigidbody2D>();
         hp = startHP;
-        s = speed;
+        velocity = speed;
         float speedRot = Random.Range(speedRotRand.x, speedRotRand.y);
         rg.angularVelocity = Random.Range(0, 2) <= 0 ? speedRot : -speedRot;
     }
     void Update()
     {
-        rg.velocity = s;
+        rg.velocity = velocity;
 
         if (transform.position.x > 4 || transform.position.x < -4 ||
             transform.position.y > 6 || transform.position.y < -6)

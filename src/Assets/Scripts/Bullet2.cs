@@ -4,7 +4,7 @@ public class Bullet2 : MonoBehaviour
 {
     [HideInInspector] public Boss boss;
     Rigidbody2D rg;
-    Vector2 s;
+    Vector2 velocity;
     [HideInInspector] public int hp;
     public AudioClip deathSound;
     public AudioClip blockSound;
@@ -16,13 +16,13 @@ public class Bullet2 : MonoBehaviour
     {
         rg = GetComponent<Rigidbody2D>();
         hp = startHP;
-        s = speed;
+        velocity = speed;
         float speedRot = Random.Range(speedRotRand.x, speedRotRand.y);
         rg.angularVelocity = Random.Range(0, 2) <= 0 ? speedRot : -speedRot;
     }
     void Update()
     {
-        rg.velocity = s;
+        rg.velocity = velocity;
 
         if (transform.position.x > 4 || transform.position.x < -4 ||
             transform.position.y > 6 || transform.position.y < -6)
